@@ -64,6 +64,8 @@ namespace Seldelio.MappingScallingEditor
             m_iNumberInputs = 0;
             m_iNumberOutputs = 0;
             Initialize(m_sms);
+            m_dgvInputs.CellValueChanged += MappingCellValueChanged;
+            m_dgvOutputs.CellValueChanged += MappingCellValueChanged;
         }
 
  
@@ -155,6 +157,26 @@ namespace Seldelio.MappingScallingEditor
             else
             {
                 return false;
+            }
+        }
+
+        /// <summary>
+        /// Writes the table a user edited back to the connector's parameters; changes made while
+        /// the page fills its tables are not written.
+        /// </summary>
+        private void MappingCellValueChanged(object sender, DataGridViewCellEventArgs e)
+        {
+            if (!m_bUpdatingData)
+            {
+                m_sms.RequestWritableConnector();
+                if (sender == m_dgvInputs)
+                {
+                    m_sms.ReadParamsFromMappingTable(m_iNumberInputs, DeviceParameter.NUMBEROFINPUTSTANDARDMAPPINGS, m_dgvInputs);
+                }
+                else
+                {
+                    m_sms.ReadParamsFromMappingTable(m_iNumberOutputs, DeviceParameter.NUMBEROFOUTPUTSTANDARDMAPPINGS, m_dgvOutputs);
+                }
             }
         }
 

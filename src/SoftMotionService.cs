@@ -184,28 +184,20 @@ namespace Seldelio.MappingScallingEditor
         }
 
         /// <summary>
-        /// Writes grid edits back: column 1 to offset +1, column 2 to +5, column 3 to +6; unchanged
-        /// values are not reassigned, and missing parameters are skipped.
+        /// Writes grid edits back: column 2 to +5, column 3 to +6; unchanged values are not
+        /// reassigned, and missing parameters are skipped. Column 1 shows the object number of +1
+        /// converted for the logical device, so it is not written back and +1 keeps its value.
         /// </summary>
         public void ReadParamsFromMappingTable(int iNumberParams, uint uiParamBase, DataGridView dgv)
         {
-            string sName;
             string sVar;
 
             DataTable mt = (DataTable)dgv.DataSource;
             for (int i = 0; i < iNumberParams; i++)
             {
-                _3S.CoDeSys.DeviceObject.IParameter p = Connector.HostParameterSet.GetParameter(uiParamBase + (uint)((i + 1) * 10) + 1);
-                if (p != null)
-                {
-                    // Expects at least iNumberParams rows in the bound table; fewer rows make row
-                    // access fail.
-                    sName = (string)mt.Rows[i][1];
-                    if(!p.Value.Equals(sName))
-                        p.Value = sName;
-                }
-
-                p = Connector.HostParameterSet.GetParameter(uiParamBase + (uint)((i + 1) * 10) + 5);
+                // Expects at least iNumberParams rows in the bound table; fewer rows make row
+                // access fail.
+                _3S.CoDeSys.DeviceObject.IParameter p = Connector.HostParameterSet.GetParameter(uiParamBase + (uint)((i + 1) * 10) + 5);
                 if (p != null)
                 {
                     sVar = (string)mt.Rows[i][2];
