@@ -99,9 +99,9 @@ namespace _3S.CoDeSys.Core.ComponentModel
             lock (m_instances)
             {
                 Type tClass = AppDomain.CurrentDomain.GetAssemblies()
-                    .SelectMany(assembly => { try { return assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                    .SelectMany(assembly => assembly.GetTypes())
                     .FirstOrDefault(t => t.IsClass && !t.IsAbstract && type.IsAssignableFrom(t)
-                        && (typeGuid == null || (t.GetCustomAttribute<TypeGuidAttribute>() != null && t.GetCustomAttribute<TypeGuidAttribute>().Guid == typeGuid)));
+                        && (typeGuid == null || t.GetCustomAttribute<TypeGuidAttribute>()?.Guid == typeGuid));
                 if (tClass == null)
                 {
                     throw new InvalidOperationException("No component implements " + type.FullName);

@@ -69,7 +69,6 @@ namespace Host
                 }
                 string sKey = sLine.Substring(0, iEquals).Trim();
                 string sValue = sLine.Substring(iEquals + 1).Trim();
-                string[] asValue = sValue.Split(new char[] { ';' }, 2);
                 long lId;
                 if (sKey == "Id")
                 {
@@ -85,6 +84,7 @@ namespace Host
                 }
                 else if (long.TryParse(sKey, out lId))
                 {
+                    string[] asValue = sValue.Split(new char[] { ';' }, 2);
                     connector.HostParameterSet[lId] = new Parameter { Value = asValue[0].Trim(), VisibleName = asValue.Length > 1 ? asValue[1].Trim() : "" };
                 }
             }
