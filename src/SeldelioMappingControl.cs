@@ -150,7 +150,7 @@ namespace Seldelio.MappingScallingEditor
             if (m_sms != null)
             {
                 IConnector connector = m_sms.Connector;
-                return (connector.HostParameterSet.Contains((long)DeviceParameter.NUMBEROFOUTPUTSTANDARDMAPPINGS)
+                return (connector != null && connector.HostParameterSet.Contains((long)DeviceParameter.NUMBEROFOUTPUTSTANDARDMAPPINGS)
                     && connector.HostParameterSet.Contains((long)DeviceParameter.NUMBEROFINPUTSTANDARDMAPPINGS)
                     && connector.HostParameterSet.Contains((long)DeviceParameter.AUTOMATICMAPPING));
             }

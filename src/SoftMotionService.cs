@@ -170,9 +170,9 @@ namespace Seldelio.MappingScallingEditor
 
         public void UpdateMappingTable(DataGridView dgvInputs, DataGridView dgvOutputs, ref int iNumberInputs, ref int iNumberOutputs)
         {
-            // Tables are rebuilt only when the automatic mapping parameter exists; otherwise the
-            // grids and counts are left unchanged.
-            if (Connector.HostParameterSet.Contains((long)DeviceParameter.AUTOMATICMAPPING))
+            // Tables are rebuilt only when there is a connector with the automatic mapping
+            // parameter; otherwise the grids and counts are left unchanged.
+            if (Connector != null && Connector.HostParameterSet.Contains((long)DeviceParameter.AUTOMATICMAPPING))
             {
                 iNumberInputs = SetMappingTable("Inputs", DeviceParameter.NUMBEROFINPUTSTANDARDMAPPINGS, dgvInputs);
                 iNumberOutputs = SetMappingTable("Outputs", DeviceParameter.NUMBEROFOUTPUTSTANDARDMAPPINGS, dgvOutputs);
@@ -184,23 +184,33 @@ namespace Seldelio.MappingScallingEditor
         }
 
         /// <summary>
-        /// Writes grid edits back: column 2 to +5, column 3 to +6; unchanged values are not
-        /// reassigned, and missing parameters are skipped. Column 1 shows the object number of +1
-        /// converted for the logical device, so it is not written back and +1 keeps its value.
+        /// Writes grid edits back: column 1 to offset +1, column 2 to +5, column 3 to +6; unchanged
+        /// values are not reassigned, and missing parameters are skipped. Column 1 is written only
+        /// where it can be edited: it is read-only and shows the object number converted for the
+        /// logical device, so +1 keeps its value. A cleared cell is written as an empty value.
         /// </summary>
         public void ReadParamsFromMappingTable(int iNumberParams, uint uiParamBase, DataGridView dgv)
         {
+            string sName;
             string sVar;
 
             DataTable mt = (DataTable)dgv.DataSource;
             for (int i = 0; i < iNumberParams; i++)
             {
-                // Expects at least iNumberParams rows in the bound table; fewer rows make row
-                // access fail.
-                _3S.CoDeSys.DeviceObject.IParameter p = Connector.HostParameterSet.GetParameter(uiParamBase + (uint)((i + 1) * 10) + 5);
+                _3S.CoDeSys.DeviceObject.IParameter p = Connector.HostParameterSet.GetParameter(uiParamBase + (uint)((i + 1) * 10) + 1);
+                if (p != null && !mt.Columns[1].ReadOnly)
+                {
+                    // Expects at least iNumberParams rows in the bound table; fewer rows make row
+                    // access fail.
+                    sName = (string)mt.Rows[i][1];
+                    if(!p.Value.Equals(sName))
+                        p.Value = sName;
+                }
+
+                p = Connector.HostParameterSet.GetParameter(uiParamBase + (uint)((i + 1) * 10) + 5);
                 if (p != null)
                 {
-                    sVar = (string)mt.Rows[i][2];
+                    sVar = Convert.ToString(mt.Rows[i][2]);
                     if (!p.Value.Equals(sVar))
                         p.Value = sVar;
                 }
@@ -208,7 +218,7 @@ namespace Seldelio.MappingScallingEditor
                 p = Connector.HostParameterSet.GetParameter(uiParamBase + (uint)((i + 1) * 10) + 6);
                 if (p != null)
                 {
-                    sVar = (string)mt.Rows[i][3];
+                    sVar = Convert.ToString(mt.Rows[i][3]);
                     if (!p.Value.Equals(sVar))
                         p.Value = sVar;
                 }

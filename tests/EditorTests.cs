@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -96,6 +97,12 @@ namespace Tests
             editor.Reload();
 
             Assert.Equal(new[] { "Statusword|16#7041:16#0|%IW8|WORD" }, Rows(Tables(editor)[0]));
+
+            // Handed a device without a connector of its module type, the editor has no page and
+            // its reload reads nothing.
+            editor.SetDeviceObject(Device("ModuleType=4097"));
+            editor.Reload();
+            Assert.Empty(editor.Pages);
         }
 
         [Fact]
@@ -107,13 +114,16 @@ namespace Tests
             {
                 form.Show();
                 Tables(editor)[0].Rows[0].Cells[2].Value = "%IW4";
+                // A cell the user clears holds a database null.
+                Tables(editor)[0].Rows[0].Cells[3].Value = DBNull.Value;
 
                 IParameterSet parameters = device.Connectors[0].HostParameterSet;
                 Assert.Equal("%IW4", parameters.GetParameter(1015).Value);
+                Assert.Equal("", parameters.GetParameter(1016).Value);
                 Assert.Equal("16#10:16#3", parameters.GetParameter(1011).Value);
                 Assert.Contains("1015=%IW4", Program.Save(device));
                 editor.Reload();
-                Assert.Equal("Statusword|16#1010:16#3|%IW4|WORD", Rows(Tables(editor)[0])[0]);
+                Assert.Equal("Statusword|16#1010:16#3|%IW4|", Rows(Tables(editor)[0])[0]);
             }
         }
 
