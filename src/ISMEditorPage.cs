@@ -1,6 +1,6 @@
 using _3S.CoDeSys.DeviceEditor;
 
-namespace _3Soft.CoDeSys.DeviceEditorSoftMotion
+namespace _3S.CoDeSys.DeviceEditorSoftMotion
 {
     /// <summary>
     /// An editor page that shows a connector's mappings.

@@ -8,7 +8,7 @@ using _3S.CoDeSys.DeviceEditor;
 using _3S.CoDeSys.DeviceObject;
 using _3S.CoDeSys.LanguageModelUtilities;
 
-using _3Soft.CoDeSys.DeviceEditorSoftMotion;
+using _3S.CoDeSys.DeviceEditorSoftMotion;
 namespace Seldelio.MappingScallingEditor
 { 
     class SeldelioMappingControl: UserControl, ISMEditorPage

@@ -1,6 +1,6 @@
 using _3S.CoDeSys.DeviceEditor;
 using _3S.CoDeSys.DeviceObject;
-using _3Soft.CoDeSys.DeviceEditorSoftMotion;
+using _3S.CoDeSys.DeviceEditorSoftMotion;
 
 namespace Seldelio.MappingScallingEditor
 {
