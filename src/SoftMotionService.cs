@@ -62,13 +62,13 @@ namespace Seldelio.MappingScallingEditor
                 if (p != null) automatic = p.Value.ToUpper().Equals("TRUE");
 
                 p = Connector.HostParameterSet.GetParameter((long)DeviceParameter.LOGICALDEVICE);
-                int nRAWPOFileIndex = 0;
+                int nLogicalDeviceIndex = 0;
                 if (p != null)
                 {
                     lmc.GetInteger(p.Value, ref vtSM, ref ttSM);
                     // Index defaults to 0 when the parameter is missing, which selects the old
                     // object number format below.
-                    nRAWPOFileIndex = int.Parse(vtSM.ToString());
+                    nLogicalDeviceIndex = int.Parse(vtSM.ToString());
                 }
                 p = Connector.HostParameterSet.GetParameter(uiParamBase);
                 if (p != null)
@@ -97,7 +97,7 @@ namespace Seldelio.MappingScallingEditor
                         p = Connector.HostParameterSet.GetParameter(uiParamBase + (i + 1) * 10);
                         row[0] = p.VisibleName;
                         p = Connector.HostParameterSet.GetParameter(uiParamBase + (i + 1) * 10 + 1);
-                        if (nRAWPOFileIndex == 0)
+                        if (nLogicalDeviceIndex == 0)
                         {
                             //old behavior
                             if (p.Value.IndexOf(":") > 0)
@@ -106,7 +106,7 @@ namespace Seldelio.MappingScallingEditor
                             }
                             else
                             {
-                                row[1] = nRAWPOFileIndex + " : " + p.Value;                                
+                                row[1] = nLogicalDeviceIndex + " : " + p.Value;                                
                             }
                         }
                         else
@@ -132,12 +132,12 @@ namespace Seldelio.MappingScallingEditor
                                 }
                                 // The index is folded into the first half: index 2 with
                                 // "16#10:16#3" gives 16 + 4096 = 4112, shown as "16#1010:16#3".
-                                v1 += 2048 * nRAWPOFileIndex;
+                                v1 += 2048 * nLogicalDeviceIndex;
                                 row[1] = "16#" + v1.ToString("X") + ":16#" + v2.ToString("X");
                             }
                             else
                             {
-                                row[1] = nRAWPOFileIndex + " : " + p.Value;
+                                row[1] = nLogicalDeviceIndex + " : " + p.Value;
                             }
                             
                         }
