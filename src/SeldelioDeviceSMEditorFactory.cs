@@ -19,19 +19,16 @@ namespace Seldelio.MappingScallingEditor
         /// <returns></returns>
         public IConnectorEditor Create(IDeviceObject deviceObject, IConnector connector, HideParameterDelegate paramFilter)
         {
-            // The module type is passed to the editor so that it is created for this connector's
-            // module.
-            int mT = connector.ModuleType;
             IConnectorEditor edo = null;
-            bool bPSC = false;
-
-            bPSC = IsSeldelioSMDevice(deviceObject.DeviceIdentification.Id);
+            bool bPSC = IsSeldelioSMDevice(deviceObject.DeviceIdentification.Id);
 
             // Only child connectors of the two recognised devices get this editor; parent
             // connectors or other devices get null.
             if (connector.ConnectorRole == ConnectorRole.Child && bPSC)
             {
-                edo = new SeldelioSoftMotionEditor(mT);
+                // The module type is passed to the editor so that it is created for this
+                // connector's module.
+                edo = new SeldelioSoftMotionEditor(connector.ModuleType);
             }
 
             return edo;
@@ -46,10 +43,7 @@ namespace Seldelio.MappingScallingEditor
         /// suitable at all and 100 meaning most suitable. Returns " -1" if no editor for device could be created by this factory. </returns>
         public int GetMatch(IDeviceObject deviceObject, IConnector connector)
         {
-            int mT = connector.ModuleType;
-            bool bPSC = false;
-
-            bPSC = IsSeldelioSMDevice(deviceObject.DeviceIdentification.Id);
+            bool bPSC = IsSeldelioSMDevice(deviceObject.DeviceIdentification.Id);
 
             if (connector.ConnectorRole == ConnectorRole.Child && bPSC)
             {

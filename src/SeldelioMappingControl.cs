@@ -132,8 +132,6 @@ namespace Seldelio.MappingScallingEditor
                 // connector.
                 if (ParamsPresent())
                 {
-                    IConnector connector = m_sms.Connector;
-
                     m_sms.ReadMappingParamsFromConfig(m_iNumberInputs, DeviceParameter.NUMBEROFINPUTSTANDARDMAPPINGS, m_dgvInputs);
                     m_sms.ReadMappingParamsFromConfig(m_iNumberOutputs, DeviceParameter.NUMBEROFOUTPUTSTANDARDMAPPINGS, m_dgvOutputs);
 
@@ -150,9 +148,9 @@ namespace Seldelio.MappingScallingEditor
             if (m_sms != null)
             {
                 IConnector connector = m_sms.Connector;
-                return (connector != null && connector.HostParameterSet.Contains((long)DeviceParameter.NUMBEROFOUTPUTSTANDARDMAPPINGS)
-                    && connector.HostParameterSet.Contains((long)DeviceParameter.NUMBEROFINPUTSTANDARDMAPPINGS)
-                    && connector.HostParameterSet.Contains((long)DeviceParameter.AUTOMATICMAPPING));
+                return (connector != null && connector.HostParameterSet.Contains(DeviceParameter.NUMBEROFOUTPUTSTANDARDMAPPINGS)
+                    && connector.HostParameterSet.Contains(DeviceParameter.NUMBEROFINPUTSTANDARDMAPPINGS)
+                    && connector.HostParameterSet.Contains(DeviceParameter.AUTOMATICMAPPING));
             }
             else
             {

@@ -57,11 +57,11 @@ namespace Seldelio.MappingScallingEditor
                 _3S.CoDeSys.Core.LanguageModel.TypeClass ttSM = default(_3S.CoDeSys.Core.LanguageModel.TypeClass);
                 // Only an exact "TRUE" in any letter case counts as automatic; a missing parameter
                 // or any other value means manual mapping.
-                _3S.CoDeSys.DeviceObject.IParameter p = Connector.HostParameterSet.GetParameter((long)DeviceParameter.AUTOMATICMAPPING);
+                _3S.CoDeSys.DeviceObject.IParameter p = Connector.HostParameterSet.GetParameter(DeviceParameter.AUTOMATICMAPPING);
                 bool automatic = false;
                 if (p != null) automatic = p.Value.ToUpper().Equals("TRUE");
 
-                p = Connector.HostParameterSet.GetParameter((long)DeviceParameter.LOGICALDEVICE);
+                p = Connector.HostParameterSet.GetParameter(DeviceParameter.LOGICALDEVICE);
                 int nLogicalDeviceIndex = 0;
                 if (p != null)
                 {
@@ -172,7 +172,7 @@ namespace Seldelio.MappingScallingEditor
         {
             // Tables are rebuilt only when there is a connector with the automatic mapping
             // parameter; otherwise the grids and counts are left unchanged.
-            if (Connector != null && Connector.HostParameterSet.Contains((long)DeviceParameter.AUTOMATICMAPPING))
+            if (Connector != null && Connector.HostParameterSet.Contains(DeviceParameter.AUTOMATICMAPPING))
             {
                 iNumberInputs = SetMappingTable("Inputs", DeviceParameter.NUMBEROFINPUTSTANDARDMAPPINGS, dgvInputs);
                 iNumberOutputs = SetMappingTable("Outputs", DeviceParameter.NUMBEROFOUTPUTSTANDARDMAPPINGS, dgvOutputs);
@@ -246,7 +246,7 @@ namespace Seldelio.MappingScallingEditor
         {
             // Auto mapping needs a connector that has the automatic mapping parameter and supports
             // module iteration; otherwise it returns without doing anything.
-            if (Connector == null || !Connector.HostParameterSet.Contains((long)DeviceParameter.AUTOMATICMAPPING) || !(Connector is IConnector5))
+            if (Connector == null || !Connector.HostParameterSet.Contains(DeviceParameter.AUTOMATICMAPPING) || !(Connector is IConnector5))
             {
                 return;
             }
