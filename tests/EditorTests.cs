@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The jobs, run as the host program joins the factory, the editor and its page, on the
+    /// The factory, the editor and its page, joined as the host program joins them, on the
     /// example device with some of its lines changed.
     /// </summary>
     public class EditorTests

@@ -1,5 +1,5 @@
 // Stand-in for the host IDE's API (not the host itself): the services that the plug-in's
-// environment names but no job calls a member of, so they stay empty.
+// environment names but nothing here calls a member of, so they stay empty.
 
 namespace _3S.CoDeSys.Core
 {
